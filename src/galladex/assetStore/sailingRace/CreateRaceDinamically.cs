@@ -6,9 +6,7 @@ using System.Collections;
  
 
 using CommonStaticDataAndFunctions = galladex.assetStore.sailingRace.CommonStaticDataAndFunctions;
-using GlobalConstants = galladex.assetStore.sailingRace.GlobalConstants;
 using GlobalPlayerData = galladex.assetStore.sailingRace.GlobalPlayerData;
-using PhotonAttributedVariables = galladex.assetStore.sailingRace.PhotonAttributedVariables;
 using PhotonCustomProperties = galladex.assetStore.sailingRace.PhotonCustomProperties;
 using WebManagement = galladex.assetStore.sailingRace.WebManagement;
 

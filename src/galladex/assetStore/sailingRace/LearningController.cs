@@ -18,7 +18,7 @@ namespace galladex.assetStore.sailingRace
     {
         public Transform toInstatiatePlayerPosition;
         public GameObject PlayerBoat;
-        public CommonStaticDataAndFunctions.BoatListType playerBoatToInstatiate = CommonStaticDataAndFunctions.BoatListType.BBOAT_MOTOR;
+        public CommonStaticDataAndFunctions.BoatListType playerBoatToInstatiate = CommonStaticDataAndFunctions.BoatListType.SailingDinghy;
 
 
         public Camera[] cameraList;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
+using GallaDexHeliproject;
 namespace galladex.assetStore.sailingRace
 {
     public class SailingControlFinal : Photon.PunBehaviour
@@ -584,7 +585,11 @@ namespace galladex.assetStore.sailingRace
         // Update is called once per frame
         void Update()
         {
-
+            // Keyboard steering, when chosen in the settings, drives the input as the buttons do.
+            if (controlledByInput && PlayerPrefs.GetInt("USE_KEYBOARD") == 1)
+            {
+                mInput.x = Input.GetAxis("Horizontal");
+            }
         }
         void FixedUpdate()
         {
@@ -1693,8 +1698,21 @@ namespace galladex.assetStore.sailingRace
 
         }
 
+        /// <summary>
+        /// Swings the main sail(s) to local Y val (0 with the wind from DX, 180 from SX) and plays
+        /// the jibe sound, when the boat may jibe.
+        /// </summary>
         void Jibing(float val)
         {
+            if (!canStarmbate)
+            {
+                return;
+            }
+            foreach (Transform sail in MainSailTransform)
+            {
+                sail.localEulerAngles = new Vector3(sail.localEulerAngles.x, val, sail.localEulerAngles.z);
+            }
+            AudioSource.PlayClipAtPoint(strambata, transform.position);
         }
 
 
