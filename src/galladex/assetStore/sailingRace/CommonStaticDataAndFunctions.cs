@@ -204,7 +204,7 @@ namespace galladex.assetStore.sailingRace
 			milliSecsAux = milliSecsAux % 1000 ;
 			
 			string elapsedTime = string.Format("{0:00}:{1:00}:{2:000}",
-			                                   curmins, cursecs,milliSecsAux);
+			                                   curmins, (int) cursecs,milliSecsAux);
 			return elapsedTime;		
 		}
 

@@ -234,9 +234,9 @@ namespace galladex.assetStore.sailingRace
 
 		private void popolateLeaderboard(int raceIdx)
 		{
-			// Only children that have a LayoutElement are removed. Destroy takes effect at the end
-			// of the frame.
-			LayoutElement[] tmpArrLE= leaderBoardContenRoot.GetComponentsInChildren<LayoutElement>();
+			// Only children that have a LayoutElement are removed, inactive ones too: the panel is
+			// still hidden here. Destroy takes effect at the end of the frame.
+			LayoutElement[] tmpArrLE= leaderBoardContenRoot.GetComponentsInChildren<LayoutElement>(true);
 			for(int i=0;i<tmpArrLE.Length;i++)
 			{
 				GameObject.Destroy(tmpArrLE[i].gameObject);	
