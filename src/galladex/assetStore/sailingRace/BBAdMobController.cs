@@ -1,5 +1,6 @@
 using System.Collections;
 using AdNetworkStandIn;
+using GallaDexHeliproject;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -37,6 +38,7 @@ namespace galladex.assetStore.sailingRace
         public IEnumerator showRewardesVideoNotStatic(Button _button)
         {
             _button.interactable = false;
+            _button.GetComponent<BBUIButtonMessageForUUI>().enabled = false;
 
             bool rewarded = false;
             AdNetwork.ShowRewardedVideo(() => rewarded = true);
@@ -56,6 +58,7 @@ namespace galladex.assetStore.sailingRace
             }
 
             _button.interactable = true;
+            _button.GetComponent<BBUIButtonMessageForUUI>().enabled = true;
         }
     }
 }
