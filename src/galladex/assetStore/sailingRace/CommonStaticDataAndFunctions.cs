@@ -204,7 +204,7 @@ namespace galladex.assetStore.sailingRace
 			milliSecsAux = milliSecsAux % 1000 ;
 			
 			string elapsedTime = string.Format("{0:00}:{1:00}:{2:000}",
-			                                   curmins, cursecs,milliSecsAux);
+			                                   curmins, (int)cursecs, (int)milliSecsAux);
 			return elapsedTime;		
 		}
 
@@ -229,7 +229,7 @@ namespace galladex.assetStore.sailingRace
 		public static void saveFile(string fileName, string data)
 		{
 			StreamWriter writer = new StreamWriter(Application.persistentDataPath + "/"+ fileName);
-			writer.WriteLine(data);
+			writer.Write(data);
 			writer.Close();
 		}
 
