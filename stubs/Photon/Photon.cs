@@ -1,9 +1,10 @@
 // Stand-in for Photon PUN (Photon Unity Networking) and ExitGames' Hashtable: one in-process
 // client with offline rooms. Connect, join lobby and join-or-create room happen at once and call
 // OnJoinedLobby / OnJoinedRoom on every script by SendMessage. Instantiate loads a prefab by name
-// and gives its PhotonView to the local player. Each frame every view that is mine is written
-// through OnPhotonSerializeView of its observed components and read by every in-process copy with
-// the same view id that is not mine (a test or the host may add such a copy for another player).
+// and gives its PhotonView to the local player. Each frame every view that is mine and has a copy
+// is written through OnPhotonSerializeView of its observed components and read by every in-process
+// copy with the same view id that is not mine (a test or the host may add such a copy for another
+// player); with no copy nothing is written, as Photon sends nothing while a player is alone.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -144,12 +145,18 @@ public class PhotonHandler : UnityEngine.MonoBehaviour
         foreach (PhotonView view in views)
         {
             if (!view.isMine) continue;
-            PhotonStream written = new PhotonStream(true, null);
-            view.Serialize(written);
+            List<PhotonView> copies = new List<PhotonView>();
             foreach (PhotonView copy in views)
             {
-                if (copy != view && copy.viewID == view.viewID && !copy.isMine)
-                    copy.Serialize(new PhotonStream(false, new List<object>(written.Data)));
+                if (copy != view && copy.viewID == view.viewID && !copy.isMine) copies.Add(copy);
+            }
+            // As Photon, nothing is written while no other player's copy would read it.
+            if (copies.Count == 0) continue;
+            PhotonStream written = new PhotonStream(true, null);
+            view.Serialize(written);
+            foreach (PhotonView copy in copies)
+            {
+                copy.Serialize(new PhotonStream(false, new List<object>(written.Data)));
             }
         }
     }
