@@ -229,7 +229,7 @@ namespace galladex.assetStore.sailingRace
 		public static void saveFile(string fileName, string data)
 		{
 			StreamWriter writer = new StreamWriter(Application.persistentDataPath + "/"+ fileName);
-			writer.WriteLine(data);
+			writer.Write(data);
 			writer.Close();
 		}
 
