@@ -122,6 +122,7 @@ namespace SailingRaceHost
         static GameObject Ghost(string name)
         {
             GameObject ghost = Go(name, (Transform)null, typeof(BBGhostController));
+            ghost.tag = "Ghost";
             Go("mainSail", ghost);
             Go("spiRoor", ghost);
             NameTag(ghost);
