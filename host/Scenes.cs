@@ -93,7 +93,7 @@ namespace SailingRaceHost
             facebook.SetActive(false);
             login.facebookControllerGO = facebook;
 
-            GameObject canvasLogin = Panel("CanvasLogin", null, false);
+            GameObject canvasLogin = Panel("CanvasLogin", canvasRegister, false);
             GameObject access = Go("GuestAccessData", canvasLogin);
             Field("InputFieldRegisterPlayerName", access);
             Field("InputFieldRegisterEmail", access);

@@ -79,6 +79,7 @@ namespace SailingRaceTests
             LogInOnCanvas(name, email);
             Assert.True(MainMenuShows(name));
             Assert.Null(Find("CanvasRegister"));
+            Assert.Null(Find("CanvasLogin"));
 
             string prefs = File.ReadAllText(Path.Combine(DataDir, "playerprefs.txt"));
             StartGame(prepare: () => File.WriteAllText(Path.Combine(DataDir, "playerprefs.txt"), prefs));
@@ -133,6 +134,11 @@ namespace SailingRaceTests
             Assert.Equal("5,000", TextOf("CanvasMainMenu/Header/TextPlayerTotalCoins"));
             Assert.Null(Find("PanelAccess"));
             Assert.True(GlobalPlayerData.isGuest);
+
+            // Scene 0 again (after a hangar choice or a race): the guest is still logged in.
+            Do("load MainMenu");
+            Assert.True(Until(() => MainMenuShows(name)));
+            Assert.Null(Find("CanvasRegister"));
 
             RunCoroutine(WebManagement.ie_updatePlayerData(name, name));
             Assert.Equal(Result.LoginSuccess, WebManagement.loginAccessResult);

@@ -140,22 +140,36 @@ namespace SailingRaceTests
             Assert.False(CommonStaticDataAndFunctions.isRaceDone(1));
         }
 
+        static Transform GhostOf(string name)
+        {
+            GameObject ghost = GameObject.FindGameObjectsWithTag("Ghost").FirstOrDefault(g =>
+                g.transform.Find("Canvas/ImageBG/TextPlayerName").GetComponent<Text>().text == name);
+            return ghost == null ? null : ghost.transform;
+        }
+
+        static Vector3 PositionOf(string line)
+        {
+            return CommonStaticDataAndFunctions.StringToVector3(line.Split('#')[0]);
+        }
+
+        /// <summary>Each data folder is a device: its runs go to a file of its own on the server.</summary>
         [Fact]
-        public void SecondRunReplaysTheFirstAsAGhost()
+        public void EachDevicesRunIsReplayedAsItsOwnGhost()
         {
             GuestEntersLevelOne();
             string first = GlobalPlayerData.playerNick;
             Assert.True(Until(() => Find("PanelMessage") != null, 30));
             float firstTime = Race().currentTime;
-            string fileName = "RaceScene_" + GlobalPlayerData.uniqueID + "_1";
+            string firstFile = "RaceScene_" + GlobalPlayerData.uniqueID + "_1";
+            string[] firstLines = File.ReadAllLines(Path.Combine(DataDir, firstFile));
 
             // Another device: the first run comes from the server.
             GuestEntersLevelOne();
-            Assert.NotEqual(first, GlobalPlayerData.playerNick);
-            GameObject ghost = null;
-            Assert.True(Until(() => (ghost = GameObject.FindGameObjectsWithTag("Ghost").FirstOrDefault(g =>
-                g.transform.Find("Canvas/ImageBG/TextPlayerName").GetComponent<Text>().text == first)) != null));
-            Transform tag = ghost.transform.Find("Canvas/ImageBG");
+            string second = GlobalPlayerData.playerNick;
+            Assert.NotEqual(first, second);
+            Transform ghost = null;
+            Assert.True(Until(() => (ghost = GhostOf(first)) != null));
+            Transform tag = ghost.Find("Canvas/ImageBG");
             Assert.Equal(CommonStaticDataAndFunctions.formatTimeRaceType(firstTime), tag.Find("TextPlayeScore").GetComponent<Text>().text);
             Assert.Equal("NULL", tag.Find("RawImageCountry").GetComponent<RawImage>().texture.name);
             Assert.Equal("platformUnknown", tag.Find("RawImagePlatform").GetComponent<RawImage>().texture.name);
@@ -167,16 +181,31 @@ namespace SailingRaceTests
             Assert.Equal("1)", TextOf("GhostData_0/TextPlayerName (1)"));
 
             // The record lines, read back by the ghost parser, are replayed from the start line.
-            string[] lines = File.ReadAllLines(Path.Combine(DataDir, fileName));
-            Vector3 waiting = ghost.transform.position;
+            Vector3 waiting = ghost.position;
             Assert.True(Until(() => Race().isRaceStarted));
-            Assert.Equal(waiting, ghost.transform.position);
+            Assert.Equal(waiting, ghost.position);
             Wait(0.02f);
-            Assert.Equal(CommonStaticDataAndFunctions.StringToVector3(lines[0].Split('#')[0]), ghost.transform.position);
+            Assert.Equal(PositionOf(firstLines[0]), ghost.position);
+
+            // This run loses a few metres once, so its lines differ from the first's.
+            Transform boat = GameObject.FindGameObjectWithTag("Player").transform;
+            Assert.True(Until(() => boat.position.z > 10f));
+            Teleport(boat.position.z - 5.3f);
             Assert.True(Until(() => Find("PanelMessage") != null, 30));
-            string last = lines[lines.Length - 1];
-            Assert.Equal(CommonStaticDataAndFunctions.StringToVector3(last.Split('#')[0]), ghost.transform.position);
-            Assert.Equal(bool.Parse(last.TrimEnd('@').Split('#')[3]), ghost.transform.Find("spiRoor").gameObject.activeSelf);
+            string last = firstLines[firstLines.Length - 1];
+            Assert.Equal(PositionOf(last), ghost.position);
+            Assert.Equal(bool.Parse(last.TrimEnd('@').Split('#')[3]), ghost.Find("spiRoor").gameObject.activeSelf);
+            string secondFile = "RaceScene_" + GlobalPlayerData.uniqueID + "_1";
+            Assert.NotEqual(firstFile, secondFile);
+            string[] secondLines = File.ReadAllLines(Path.Combine(DataDir, secondFile));
+            Vector3 firstEnd = PositionOf(last), secondEnd = PositionOf(secondLines[secondLines.Length - 1]);
+            Assert.NotEqual(firstEnd, secondEnd);
+
+            // A third device replays both runs, each from its own file.
+            GuestEntersLevelOne();
+            Transform one = null, two = null;
+            Assert.True(Until(() => (one = GhostOf(first)) != null && (two = GhostOf(second)) != null));
+            Assert.True(Until(() => one.position == firstEnd && two.position == secondEnd, 40));
         }
     }
 }

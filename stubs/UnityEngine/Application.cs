@@ -145,12 +145,12 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        // A stable id for this machine: the SHA-1 of its name.
+        // A stable id for this device (a data folder on this machine): the SHA-1 of both.
         public static string deviceUniqueIdentifier
         {
             get
             {
-                byte[] hash = SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName));
+                byte[] hash = SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "|" + Application.persistentDataPath));
                 return Convert.ToHexString(hash).ToLowerInvariant();
             }
         }

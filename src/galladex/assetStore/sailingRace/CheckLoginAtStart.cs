@@ -407,6 +407,7 @@ namespace galladex.assetStore.sailingRace
 
                             PlayerPrefs.SetString("PLAYER_NICKNAME", _name);
 							PlayerPrefs.SetString("PLAYER_EMAIL", _name);
+							PlayerPrefs.SetString("GOT_PLAYER_INFO_DATA", "YES");
 
 							GlobalPlayerData.isGuest = true;
 
