@@ -8,7 +8,6 @@ using UnityEngine;
 public class CurvedLineRenderer : MonoBehaviour
 {
 	public float lineSegmentSize = 0.15f;
-	public float lineWidth = 0.1f;
 	[Header("Gizmos")]
 	public bool showGizmos = true;
 	public float gizmoSize = 0.1f;
@@ -38,8 +37,6 @@ public class CurvedLineRenderer : MonoBehaviour
 			Vector3[] smoothedPoints = LineSmoother.SmoothLine(linePositions, lineSegmentSize);
 			line.positionCount = smoothedPoints.Length;
 			line.SetPositions(smoothedPoints);
-			line.startWidth = lineWidth;
-			line.endWidth = lineWidth;
 			linePositionsOld = linePositions;
 		}
 	}

@@ -25,7 +25,7 @@ namespace SailingRaceTests
 
         static PhotonPlayer OtherPlayer(string name)
         {
-            PhotonPlayer other = new PhotonPlayer(false, 2, name);
+            PhotonPlayer other = new PhotonPlayer(2, name);
             other.SetCustomProperties(new PhotonHashtable
             {
                 { PhotonCustomProperties.AvatarImage, CommonStaticDataAndFunctions.getStringByteFromTexture(new Texture2D(4, 4)) },

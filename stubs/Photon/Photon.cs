@@ -34,21 +34,17 @@ namespace Photon
     {
         public virtual void OnJoinedLobby() { }
         public virtual void OnJoinedRoom() { }
-        public virtual void OnLeftRoom() { }
-        public virtual void OnDisconnectedFromPhoton() { }
     }
 }
 
 public class PhotonPlayer
 {
     public readonly int ID;
-    public readonly bool IsLocal;
     public string NickName;
     public ExitGames.Client.Photon.Hashtable CustomProperties = new ExitGames.Client.Photon.Hashtable();
 
-    public PhotonPlayer(bool isLocal, int id, string nickName)
+    public PhotonPlayer(int id, string nickName)
     {
-        IsLocal = isLocal;
         ID = id;
         NickName = nickName;
     }
@@ -104,7 +100,6 @@ public class PhotonStream
     private readonly List<object> data;
     private int readIndex;
     public readonly bool isWriting;
-    public bool isReading { get { return !isWriting; } }
 
     public PhotonStream(bool write, List<object> incoming)
     {
@@ -164,11 +159,9 @@ public class PhotonHandler : UnityEngine.MonoBehaviour
 
 public static class PhotonNetwork
 {
-    public static readonly PhotonPlayer player = new PhotonPlayer(true, 1, string.Empty);
+    public static readonly PhotonPlayer player = new PhotonPlayer(1, string.Empty);
     public static bool connected;
-    public static bool insideLobby;
     public static Room room;
-    public static bool automaticallySyncScene;
 
     private static readonly Dictionary<string, Room> rooms = new Dictionary<string, Room>();
     private static int lastViewID;
@@ -192,7 +185,6 @@ public static class PhotonNetwork
 
     public static bool JoinLobby()
     {
-        insideLobby = true;
         SendToAll("OnJoinedLobby");
         return true;
     }
@@ -208,7 +200,6 @@ public static class PhotonNetwork
             if (roomOptions.CustomRoomProperties != null) room.SetCustomProperties(roomOptions.CustomRoomProperties);
             rooms[roomName] = room;
         }
-        insideLobby = false;
         SendToAll("OnJoinedRoom");
         return true;
     }
@@ -216,11 +207,9 @@ public static class PhotonNetwork
     public static void Disconnect()
     {
         connected = false;
-        insideLobby = false;
         // The only player leaves, so the room closes.
         if (room != null) rooms.Remove(room.Name);
         room = null;
-        SendToAll("OnDisconnectedFromPhoton");
     }
 
     public static void LoadLevel(string levelName)

@@ -108,13 +108,13 @@ public static class SailingServerStandIn
         }
     }
 
-    public static WebApplication Start(string dataDir, int port = 0)
+    public static WebApplication Start(string dataDir)
     {
         Store store = new Store(dataDir);
 
         WebApplicationBuilder builder = WebApplication.CreateEmptyBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
         builder.WebHost.UseKestrelCore();
-        builder.WebHost.ConfigureKestrel(o => o.Listen(IPAddress.Loopback, port));
+        builder.WebHost.ConfigureKestrel(o => o.Listen(IPAddress.Loopback, 0));
         builder.Services.AddRoutingCore();
         // No Ctrl+C handling of its own: the process that embeds it decides when to end.
         builder.Services.AddSingleton<IHostLifetime, QuietLifetime>();
@@ -138,20 +138,6 @@ public static class SailingServerStandIn
     public static string Url(WebApplication app)
     {
         return app.Urls.First().TrimEnd('/');
-    }
-
-    public static void Main(string[] args)
-    {
-        string dataDir = Path.Combine(Directory.GetCurrentDirectory(), "server-data");
-        int port = 8090;
-        for (int i = 0; i + 1 < args.Length; i++)
-        {
-            if (args[i] == "--data") dataDir = args[++i];
-            else if (args[i] == "--port") port = int.Parse(args[++i], CultureInfo.InvariantCulture);
-        }
-        WebApplication app = Start(dataDir, port);
-        Console.WriteLine(Url(app));
-        app.WaitForShutdown();
     }
 
     static void MapScript(WebApplication app, Store store, string script, Func<Store, IFormCollection, string> answer)

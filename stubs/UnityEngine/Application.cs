@@ -17,12 +17,6 @@ namespace UnityEngine
         }
 
 
-        public static void LogWarning(object message)
-        {
-            Console.Error.WriteLine("Warning: " + message);
-        }
-
-
         public static void LogError(object message)
         {
             Console.Error.WriteLine("Error: " + message);
@@ -96,8 +90,7 @@ namespace UnityEngine
                     string[] parts = line.Split('\t');
                     if (parts.Length != 3) continue;
                     string key = Uri.UnescapeDataString(parts[1]), text = Uri.UnescapeDataString(parts[2]);
-                    values[key] = parts[0] == "i" ? int.Parse(text, CultureInfo.InvariantCulture)
-                        : parts[0] == "f" ? float.Parse(text, CultureInfo.InvariantCulture) : (object)text;
+                    values[key] = parts[0] == "i" ? int.Parse(text, CultureInfo.InvariantCulture) : (object)text;
                 }
                 return values;
             }
@@ -108,8 +101,8 @@ namespace UnityEngine
             List<string> lines = new List<string>();
             foreach (KeyValuePair<string, object> p in Values)
             {
-                string type = p.Value is int ? "i" : p.Value is float ? "f" : "s";
-                string text = p.Value is float ? ((float)p.Value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(p.Value, CultureInfo.InvariantCulture);
+                string type = p.Value is int ? "i" : "s";
+                string text = Convert.ToString(p.Value, CultureInfo.InvariantCulture);
                 lines.Add(type + "\t" + Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(text));
             }
             File.WriteAllLines(Path.Combine(loadedFrom, "playerprefs.txt"), lines);
@@ -122,10 +115,8 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string t ? t : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
 
@@ -165,17 +156,10 @@ namespace UnityEngine
     public static class Screen
     {
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static int width => 1280;
-        public static int height => 720;
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
     {
     }
 
@@ -190,36 +174,10 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute
-    {
-        public readonly string tooltip;
-
-        public TooltipAttribute(string tooltip)
-        {
-            this.tooltip = tooltip;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public readonly float min;
-        public readonly float max;
-
-        public RangeAttribute(float min, float max)
-        {
-            this.min = min;
-            this.max = max;
-        }
-    }
-
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
 
         public RequireComponent(Type requiredComponent)
         {

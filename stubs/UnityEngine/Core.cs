@@ -28,7 +28,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID() => instanceId;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override bool Equals(object other) => other == null ? IsNull(this) : other is Object o && this == o;
         public override int GetHashCode() => instanceId;
@@ -142,8 +141,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type needed in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (needed != null && (object)GetComponent(needed) == null) AddComponent(needed);
+                if ((object)GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             Component c = CreateComponent(componentType);
             Cloner.FillSerializableFields(c);
@@ -317,7 +315,6 @@ namespace UnityEngine
                 if (c.owner == this && c.routine == routine) Player.Finish(c, true);
         }
 
-        public void StopAllCoroutines() => Player.StopCoroutines(this);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -336,7 +333,7 @@ namespace UnityEngine
     }
 
     // World = parent's world * local (translation, rotation, scale); lossyScale is kept componentwise.
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentRef;
         internal List<Transform> children = new List<Transform>();
@@ -389,7 +386,6 @@ namespace UnityEngine
         public Transform root => (object)parentRef == null ? this : parentRef.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
         public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
@@ -450,8 +446,6 @@ namespace UnityEngine
             return new Vector3(Div(p.x, localScale.x), Div(p.y, localScale.y), Div(p.z, localScale.z));
         }
 
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 

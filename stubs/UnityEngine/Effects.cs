@@ -5,23 +5,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WindZoneMode
-    {
-        Directional = 0,
-        Spherical = 1
-    }
-
     public class WindZone : Component
     {
-        public WindZoneMode mode { get; set; } = WindZoneMode.Directional;
         public float windMain { get; set; } = 1f;
-        public float windTurbulence { get; set; } = 1f;
     }
 
     public struct ClothSkinningCoefficient
     {
         public float maxDistance;
-        public float collisionSphereDistance;
     }
 
     public class Cloth : Component
@@ -30,7 +21,6 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public Vector3 externalAcceleration { get; set; }
-        public Vector3 randomAcceleration { get; set; }
 
         // A copy each way, as Unity.
         public ClothSkinningCoefficient[] coefficients
@@ -63,7 +53,6 @@ namespace UnityEngine
         public ParticleSystemSimulationSpace simulationSpace { get; set; }
         public int maxParticles { get; set; } = 1000;
         public float emissionRate { get; set; } = 10f;
-        public int particleCount => particles.Count;
 
         public void Emit(int count)
         {
@@ -125,56 +114,20 @@ namespace UnityEngine
         }
     }
 
-    public class Material : Object
-    {
-        public Color color { get; set; } = Color.white;
-
-        internal Material()
-        {
-        }
-    }
-
     public class Renderer : Component
     {
-        Material materialValue;
-
         public bool enabled { get; set; } = true;
-
-        public Material material
-        {
-            get
-            {
-                if ((object)materialValue == null) materialValue = new Material();
-                return materialValue;
-            }
-            set { materialValue = value; }
-        }
     }
 
     public class LineRenderer : Renderer
     {
         Vector3[] positions = new Vector3[0];
 
-        public bool useWorldSpace { get; set; } = true;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
 
         public int positionCount
         {
             get { return positions.Length; }
             set { Array.Resize(ref positions, Math.Max(0, value)); }
-        }
-
-        public void SetVertexCount(int count)
-        {
-            positionCount = count;
-        }
-
-        public void SetPosition(int index, Vector3 position)
-        {
-            positions[index] = position;
         }
 
         public Vector3 GetPosition(int index) => positions[index];
@@ -183,26 +136,11 @@ namespace UnityEngine
         {
             for (int i = 0; i < newPositions.Length && i < positions.Length; i++) positions[i] = newPositions[i];
         }
-
-        public void SetColors(Color start, Color end)
-        {
-            startColor = start;
-            endColor = end;
-        }
-
-        public void SetWidth(float start, float end)
-        {
-            startWidth = start;
-            endWidth = end;
-        }
     }
 
     public class TrailRenderer : Renderer
     {
         public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public float time { get; set; } = 5f;
-        public float widthMultiplier { get; set; } = 1f;
     }
 
     public class Camera : Behaviour
@@ -250,14 +188,6 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
 
         public static void DrawSphere(Vector3 center, float radius)
-        {
-        }
-
-        public static void DrawWireSphere(Vector3 center, float radius)
-        {
-        }
-
-        public static void DrawLine(Vector3 from, Vector3 to)
         {
         }
     }

@@ -20,14 +20,6 @@ namespace UnityEngine
         FreezeAll = 126
     }
 
-    public enum ForceMode
-    {
-        Force = 0,
-        Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
-    }
-
     public struct Bounds
     {
         public Vector3 center;
@@ -48,18 +40,11 @@ namespace UnityEngine
             Vector3 a0 = min, a1 = max, b0 = other.min, b1 = other.max;
             return a0.x <= b1.x && a1.x >= b0.x && a0.y <= b1.y && a1.y >= b0.y && a0.z <= b1.z && a1.z >= b0.z;
         }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 a0 = min, a1 = max;
-            return point.x >= a0.x && point.x <= a1.x && point.y >= a0.y && point.y <= a1.y && point.z >= a0.z && point.z <= a1.z;
-        }
     }
 
     public class Rigidbody : Component
     {
         Vector3 force;
-        Vector3 velocityChange;
 
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
@@ -78,28 +63,15 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force)
         {
-            AddForce(force, ForceMode.Force);
-        }
-
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            float m = mass > 0f ? mass : 1f;
-            switch (mode)
-            {
-                case ForceMode.Force: this.force += force; break;
-                case ForceMode.Acceleration: this.force += force * m; break;
-                case ForceMode.Impulse: velocityChange += force / m; break;
-                case ForceMode.VelocityChange: velocityChange += force; break;
-            }
+            this.force += force;
         }
 
         internal void Integrate(float dt)
         {
-            Vector3 f = force, dv = velocityChange;
+            Vector3 f = force;
             force = Vector3.zero;
-            velocityChange = Vector3.zero;
             if (isKinematic) return;
-            Vector3 v = velocity + dv + f / (mass > 0f ? mass : 1f) * dt;
+            Vector3 v = velocity + f / (mass > 0f ? mass : 1f) * dt;
             v *= Math.Max(0f, 1f - drag * dt);
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
@@ -149,22 +121,6 @@ namespace UnityEngine
                 Vector3 s = transform.lossyScale;
                 Vector3 sz = Vector3.Scale(size, s);
                 return new Bounds(transform.position + Vector3.Scale(center, s), new Vector3(Math.Abs(sz.x), Math.Abs(sz.y), Math.Abs(sz.z)));
-            }
-        }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-                return new Bounds(transform.position + Vector3.Scale(center, s), new Vector3(2f * r, 2f * r, 2f * r));
             }
         }
     }

@@ -41,8 +41,6 @@ namespace UnityEngine
     {
         public static float time => (float)Player.time;
         public static float deltaTime => 0.02f;
-        public static float fixedDeltaTime => 0.02f;
-        public static int frameCount => Player.frameCount;
     }
 
     public class YieldInstruction
@@ -90,7 +88,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -596,8 +593,8 @@ namespace UnityEngine
 
         static bool IsEngineType(Type t) => t.Assembly == typeof(Object).Assembly;
 
-        // What Unity's serializer keeps: public or [SerializeField], not [NonSerialized], not readonly.
-        static bool IsSerialized(FieldInfo f) => !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+        // What Unity's serializer keeps: public, not [NonSerialized], not readonly.
+        static bool IsSerialized(FieldInfo f) => !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && f.IsPublic;
 
         static bool IsSerializableClass(Type t)
         {

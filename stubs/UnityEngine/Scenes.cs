@@ -117,11 +117,6 @@ namespace UnityEngine
             return assets.TryGetValue(path, out asset) && asset ? asset : null;
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path) as T;
-        }
-
         internal static void Clear()
         {
             assets.Clear();
@@ -143,8 +138,6 @@ namespace UnityEngine
             float value;
             return axes.TryGetValue(axisName, out value) ? value : 0f;
         }
-
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
         internal static void Clear()
         {

@@ -59,14 +59,6 @@ namespace UnityEngine
             pixels[Index(x, y)] = color;
         }
 
-        public Color[] GetPixels() => (Color[])pixels.Clone();
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors.Length != pixels.Length) throw new ArgumentException("Array size must be at least width*height");
-            colors.CopyTo(pixels, 0);
-        }
-
         public Color GetPixelBilinear(float u, float v)
         {
             float x = u * w - 0.5f, y = v * h - 0.5f;
@@ -78,10 +70,6 @@ namespace UnityEngine
         }
 
         public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
         {
         }
 

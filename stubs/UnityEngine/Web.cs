@@ -42,7 +42,7 @@ namespace UnityEngine
 
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        // Reads http_proxy / https_proxy (and no_proxy) at each request, so the host may set them any time.
+        // Reads http_proxy / https_proxy at each request, so the host may set them any time.
         class EnvironmentProxy : IWebProxy
         {
             public ICredentials Credentials { get; set; }
@@ -56,24 +56,11 @@ namespace UnityEngine
             public Uri GetProxy(Uri destination)
             {
                 string v = Variable(destination.Scheme == "https" ? "https_proxy" : "http_proxy");
-                if (string.IsNullOrEmpty(v)) v = Variable("all_proxy");
                 if (string.IsNullOrEmpty(v)) return null;
                 return new Uri(v.Contains("://") ? v : "http://" + v);
             }
 
-            public bool IsBypassed(Uri host)
-            {
-                if (GetProxy(host) == null) return true;
-                string noProxy = Variable("no_proxy");
-                if (string.IsNullOrEmpty(noProxy)) return false;
-                foreach (string entry in noProxy.Split(','))
-                {
-                    string e = entry.Trim().TrimStart('.');
-                    if (e == "*") return true;
-                    if (e.Length > 0 && (host.Host == e || host.Host.EndsWith("." + e))) return true;
-                }
-                return false;
-            }
+            public bool IsBypassed(Uri host) => GetProxy(host) == null;
         }
 
         static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { Proxy = new EnvironmentProxy() }) { Timeout = TimeSpan.FromSeconds(15) };
