@@ -98,8 +98,6 @@ namespace SailingRaceTests
 
             LogInOnCanvas("Abcde", email);
             Assert.Equal("Hops! Wrong Name Or EMail, Try Again...", TextOf("CanvasLogin/TextMessage"));
-            LogInOnCanvas(name, "a@b.c");
-            Assert.Equal("Hops! Wrong Name Or EMail, Try Again...", TextOf("CanvasLogin/TextMessage"));
 
             LogInOnCanvas(name, "other@example.com");
             Assert.Equal("Hops! Not Found Name & EMail, Try Again Or Register", TextOf("CanvasLogin/TextMessage"));

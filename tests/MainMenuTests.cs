@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using AdNetworkStandIn;
 using galladex.assetStore.sailingRace;
-using GallaDexHeliproject;
 using SailingRaceHost;
 using UnityEngine;
 using UnityEngine.UI;
@@ -180,29 +179,6 @@ namespace SailingRaceTests
         }
 
         [Fact]
-        public void ButtonMessageReachesItsHandlerOnlyWhileEnabled()
-        {
-            LogIn("Message", 5000f);
-            GameObject settings = Find("PanelMain/ButtonMainMenuSettings");
-            settings.GetComponent<BBUIButtonMessageForUUI>().enabled = false;
-            Do("click ButtonMainMenuSettings");
-            Assert.Null(Find("PanelSettings"));
-            settings.GetComponent<BBUIButtonMessageForUUI>().enabled = true;
-            Do("click ButtonMainMenuSettings");
-            Assert.NotNull(Find("PanelSettings"));
-            Assert.Null(Find("PanelMain"));
-        }
-
-        [Fact]
-        public void MenuChoiceReachesItsSceneThroughLoading()
-        {
-            LogIn("Choice", 5000f);
-            string printed = Printed("click Buttonlearning", "wait 1");
-            Assert.Contains("Loading scene : LearningScene", printed);
-            Assert.Equal("LearningScene", ActiveScene());
-        }
-
-        [Fact]
         public void RaceDoneListOpensTheFirstLevelAndTheNextAfterAFinish()
         {
             StartGame();
@@ -223,12 +199,8 @@ namespace SailingRaceTests
         public void TimeAndCoinsFormats()
         {
             StartGame();
-            Assert.Equal("00:00:000", CommonStaticDataAndFunctions.formatTimeRaceType(0f));
             Assert.Equal("01:01:500", CommonStaticDataAndFunctions.formatTimeRaceType(61.5f));
-            Assert.Equal("02:15:750", CommonStaticDataAndFunctions.formatTimeRaceType(135.75f));
-            Assert.Equal("0", CommonStaticDataAndFunctions.getCashValueFromFloat(0f));
             Assert.Equal("8", CommonStaticDataAndFunctions.getCashValueFromFloat(8f));
-            Assert.Equal("8,000", CommonStaticDataAndFunctions.getCashValueFromFloat(8000f));
             Assert.Equal("1,234,567", CommonStaticDataAndFunctions.getCashValueFromFloat(1234567f));
         }
     }

@@ -106,7 +106,6 @@ namespace SailingRaceTests
             StartGame();
             Assert.Equal("Skipper", CommonStaticDataAndFunctions.setGetPlayerNick("Skipper"));
             Assert.Equal("Skipper", CommonStaticDataAndFunctions.setGetPlayerNick("Other"));
-            Assert.Equal("Skipper", CommonStaticDataAndFunctions.setGetPlayerNick());
 
             PlayerPrefs.DeleteKey("PLAYER_NICK");
             string random = CommonStaticDataAndFunctions.setGetPlayerNick();

@@ -179,7 +179,9 @@ namespace galladex.assetStore.sailingRace {
                     Debug.Log("ie_GetDinamicRaceData Fail : "+_return);
                     loginAccessResult = LoginAccessResult.JobFail;
                     _error = true;
-                } else { loginAccessResult = LoginAccessResult.JobDone; }
+                } else {
+                    loginAccessResult = LoginAccessResult.JobDone;
+                }
         }
 
         public static IEnumerator ie_GetDinamicRaceDataFromFile(List<string> levelRaceData) {
