@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using galladex.assetStore.sailingRace;
 using SailingRaceHost;
@@ -47,6 +48,15 @@ namespace SailingRaceTests
             if (prepare != null) prepare();
             GameHost.Start(dir, develop);
             Wait(1);
+        }
+
+        /// <summary>A device whose locale writes a decimal comma (and a point between thousands).</summary>
+        protected static void UseDecimalComma()
+        {
+            CultureInfo culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            culture.NumberFormat.NumberDecimalSeparator = ",";
+            culture.NumberFormat.NumberGroupSeparator = ".";
+            CultureInfo.CurrentCulture = culture;
         }
 
         public void Dispose()

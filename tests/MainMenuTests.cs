@@ -115,12 +115,23 @@ namespace SailingRaceTests
             Assert.Equal("RaceScene", ActiveScene());
             Assert.Equal(2, CreateRaceDinamically.raceLevelCode);
             Assert.Equal(2, GlobalPlayerData.currentLevelToPlay);
+
+            // Dynamic levels off: the scene's own maps are listed, each named with its level index.
+            Do("load MainMenu");
+            Assert.True(Until(() => Find("CanvasMainMenu") != null));
+            MainMenuController menu = Find("CanvasMainMenu").GetComponent<MainMenuController>();
+            menu.useDynamicCreateLevels = false;
+            menu.gameDataScriptable.localMapsData.Add(new GallaDex.LoginController.GameDataScriptable.LocalMapData { sceneName = "RaceScene" });
+            Do("click ButtonEnterGameLocal", "click leaderBoardButto_1", "click ButtonBackToMainFromLeaderBoard", "click RaceScene_1", "wait 1");
+            Assert.Equal("RaceScene", ActiveScene());
+            Assert.Equal(1, CreateRaceDinamically.raceLevelCode);
         }
 
         [Fact]
         public void LeaderboardShowsTheServersRunsBestFirst()
         {
             StartGame();
+            UseDecimalComma();
             GlobalPlayerData.playerCountry = "XX";
             GlobalPlayerData.playerAvatar = CommonStaticDataAndFunctions.getStringByteFromTexture(Ui.Blank("runner"));
             GlobalPlayerData.platformCode = 1;
@@ -193,6 +204,11 @@ namespace SailingRaceTests
             Assert.False(CommonStaticDataAndFunctions.isRaceDone(2));
             Assert.False(CommonStaticDataAndFunctions.canPlayRace(3));
             Assert.Equal(new[] { "0#1", "1#2" }, CommonStaticDataAndFunctions.getRaceDoneList());
+
+            // A finish before any list was read keeps level 1 open and opens the next.
+            File.Delete(Path.Combine(DataDir, "raceDoneList"));
+            CommonStaticDataAndFunctions.setRaceDone(2);
+            Assert.True(CommonStaticDataAndFunctions.canPlayRace(1) && CommonStaticDataAndFunctions.canPlayRace(3));
         }
 
         [Fact]

@@ -24,9 +24,10 @@ namespace SailingRaceTests
         }
 
         /// <summary>A first start: a guest registers and opens level 1 from the level list.</summary>
-        void GuestEntersLevelOne()
+        void GuestEntersLevelOne(bool decimalComma = false)
         {
             StartGame();
+            if (decimalComma) UseDecimalComma();
             Do("click ButtonLoginAsGuest", "wait 2", "click ButtonEnterGameLocal", "click RaceScene_1");
             Assert.True(Until(() => ActiveScene() == "RaceScene"));
             Wait(0.5f);
@@ -53,7 +54,7 @@ namespace SailingRaceTests
         [Fact]
         public void CourseIsBuiltFromTheSavedLevelFile()
         {
-            GuestEntersLevelOne();
+            GuestEntersLevelOne(decimalComma: true);
 
             Assert.Equal(0f, Find("StartLine(Clone)").transform.position.z);
             Assert.Equal(160f, Find("EndLine(Clone)").transform.position.z);

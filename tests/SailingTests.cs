@@ -11,9 +11,11 @@ namespace SailingRaceTests
     {
         SailingControlFinal boat;
 
-        void SailInFakeGame()
+        void SailInFakeGame(bool sailsUnassigned = false)
         {
             StartGame();
+            // A sail array left unassigned in the inspector is saved as an empty array.
+            if (sailsUnassigned) ((GameObject)Resources.Load("PlayerBoat_SailingDinghy")).GetComponent<SailingControlFinal>().MainSailTransform = new Transform[0];
             Do("load FakeGameScene", "wait 0.5");
             boat = Object.FindObjectOfType<SailingControlFinal>();
         }
@@ -38,7 +40,7 @@ namespace SailingRaceTests
         [Fact]
         public void BoatSailsAndSteersFromItsButtons()
         {
-            SailInFakeGame();
+            SailInFakeGame(sailsUnassigned: true);
             float z = boat.transform.position.z;
             Do("wait 1");
             Assert.True(boat.transform.position.z > z + 1f);

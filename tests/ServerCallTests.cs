@@ -95,9 +95,10 @@ namespace SailingRaceTests
             Assert.Equal(2, saved.height);
             Assert.Equal(Color.red, saved.GetPixel(2, 1));
 
-            // An image the server lacks still leaves a 1x1 placeholder file.
+            // An image the server lacks leaves the one saved before as it was.
+            File.Copy(local, Path.Combine(DataDir, "missing.png"));
             RunCoroutine(CommonStaticDataAndFunctions.DownloadThenSaveImage("missing.png"));
-            Assert.Equal(1, CommonStaticDataAndFunctions.getTextureFromFile("missing.png").width);
+            Assert.Equal(3, CommonStaticDataAndFunctions.getTextureFromFile("missing.png").width);
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.UI;
 using System.IO;
+using System.Globalization;
 using galladex.assetStore.sailingRace;
 
 namespace galladex.assetStore.sailingRace 
@@ -150,7 +151,8 @@ namespace galladex.assetStore.sailingRace
 				}
 				saveStringList(racesDone, "raceDoneList");
 			}else{
-				racesDone.Add(idx.ToString());
+				racesDone.Add("0#1");
+				racesDone.Add(idx.ToString() + "#" + (idx + 1).ToString());
 				saveStringList(racesDone, "raceDoneList");
 			}
 		}
@@ -387,6 +389,7 @@ namespace galladex.assetStore.sailingRace
 			if (w.error != null)
 			{
 				Debug.Log("DownloadThenSaveImage Error : "+ w.error);
+				yield break;
 			}
 			else
 			{
@@ -472,9 +475,9 @@ namespace galladex.assetStore.sailingRace
 			
 			// store as a Vector3
 			Vector3 result = new Vector3(
-				float.Parse(sArray[0]),
-				float.Parse(sArray[1]),
-				float.Parse(sArray[2]));
+				float.Parse(sArray[0], CultureInfo.InvariantCulture),
+				float.Parse(sArray[1], CultureInfo.InvariantCulture),
+				float.Parse(sArray[2], CultureInfo.InvariantCulture));
 			
 			return result;
 		}
@@ -492,10 +495,10 @@ namespace galladex.assetStore.sailingRace
 			
 			// store as a Quaternion
 			Quaternion result = new Quaternion(
-				float.Parse(sArray[0]),
-				float.Parse(sArray[1]),
-				float.Parse(sArray[2]),
-				float.Parse(sArray[3]));
+				float.Parse(sArray[0], CultureInfo.InvariantCulture),
+				float.Parse(sArray[1], CultureInfo.InvariantCulture),
+				float.Parse(sArray[2], CultureInfo.InvariantCulture),
+				float.Parse(sArray[3], CultureInfo.InvariantCulture));
 			
 			return result;
 		}

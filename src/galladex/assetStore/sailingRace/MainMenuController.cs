@@ -362,10 +362,11 @@ namespace galladex.assetStore.sailingRace
 				for(int i=0;i<gameDataScriptable.localMapsData.Count;i++)
 				{
 					GameObject go1 = GameObject.Instantiate(mapButtonItem);
-					go1.name=gameDataScriptable.localMapsData[i].sceneName;
+					go1.name=gameDataScriptable.localMapsData[i].sceneName+"_"+(i+1);
 					go1.transform.Find("UILabelMAPInfoOnChooseMapButton").GetComponent<Text>().text=gameDataScriptable.localMapsData[i].sceneNameToShow;
 					go1.transform.Find("MapImage").gameObject.GetComponent<RawImage>().texture=gameDataScriptable.localMapsData[i].sceneIcon;
 					go1.transform.Find("mapIDSceneName").gameObject.GetComponent<Text>().text=gameDataScriptable.localMapsData[i].sceneName;
+					go1.transform.Find("ButtonLeaderboard").gameObject.name="leaderBoardButto_"+(i+1);
 					
 					go1.transform.SetParent(LocalMapButtonsRoot.transform,false);
 				}

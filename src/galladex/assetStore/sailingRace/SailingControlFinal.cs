@@ -533,7 +533,7 @@ namespace galladex.assetStore.sailingRace
 
 
 
-            if (MainSailTransform == null)
+            if (MainSailTransform == null || MainSailTransform.Length == 0)
             {
                 // Fallback lookup by child names. A second sail exists only if "mainSailTwo" is
                 // present.

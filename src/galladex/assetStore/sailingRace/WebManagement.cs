@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using System.Security.Cryptography;
+using System.Globalization;
 
 namespace galladex.assetStore.sailingRace {
     public class WebManagement : MonoBehaviour {
@@ -645,7 +646,7 @@ namespace galladex.assetStore.sailingRace {
                             tmpBuffer._avatar = CommonStaticDataAndFunctions.getSpriteFromBytes(tmpVal[4]);
                             tmpBuffer._country = CommonStaticDataAndFunctions.getImageFromCountryCode(tmpVal[2]);
                             tmpBuffer._name = tmpVal[0];
-                            tmpBuffer._score = float.Parse(tmpVal[1]);
+                            tmpBuffer._score = float.Parse(tmpVal[1], CultureInfo.InvariantCulture);
                             tmpBuffer._boatCode = int.Parse(tmpVal[5]);
                             tmpBuffer._platformCode = int.Parse(tmpVal[6]);
                             CommonStaticDataAndFunctions.leaderboardData.Add(tmpBuffer);
@@ -686,7 +687,7 @@ namespace galladex.assetStore.sailingRace {
                             tmpBuffer._country = CommonStaticDataAndFunctions.getImageFromCountryCode(tmpVal[2]);
                             tmpBuffer._fileName = tmpVal[3];
                             tmpBuffer._name = tmpVal[0];
-                            tmpBuffer._score = float.Parse(tmpVal[1]);
+                            tmpBuffer._score = float.Parse(tmpVal[1], CultureInfo.InvariantCulture);
                             tmpBuffer._boatCode = int.Parse(tmpVal[5]);
                             tmpBuffer._platformCode = int.Parse(tmpVal[6]);
                             GlobalPlayerData.ghostDataList.Add(tmpBuffer);
@@ -725,7 +726,7 @@ namespace galladex.assetStore.sailingRace {
                         GlobalPlayerData.worldBestPlayerData._avatar = CommonStaticDataAndFunctions.getSpriteFromBytes(tmpVal[3]);
                         GlobalPlayerData.worldBestPlayerData._country = CommonStaticDataAndFunctions.getImageFromCountryCode(tmpVal[2]);
                         GlobalPlayerData.worldBestPlayerData._name = tmpVal[0];
-                        GlobalPlayerData.worldBestPlayerData._score = float.Parse(tmpVal[1]);
+                        GlobalPlayerData.worldBestPlayerData._score = float.Parse(tmpVal[1], CultureInfo.InvariantCulture);
                         loginAccessResult = LoginAccessResult.JobDone;
                     }
                     loginAccessResult = LoginAccessResult.JobDone;
@@ -761,7 +762,7 @@ namespace galladex.assetStore.sailingRace {
                     } else {
                         loginAccessResult = LoginAccessResult.JobDone;
                         GlobalPlayerData.currentSceneBestScore = -1;
-                        bool success = float.TryParse(_return, out GlobalPlayerData.currentSceneBestScore);
+                        bool success = float.TryParse(_return, NumberStyles.Float, CultureInfo.InvariantCulture, out GlobalPlayerData.currentSceneBestScore);
                     }
                     loginAccessResult = LoginAccessResult.JobDone;
                 }
@@ -776,7 +777,7 @@ namespace galladex.assetStore.sailingRace {
                 form.AddField("name", GlobalPlayerData.playerNick);
                 form.AddField("country", GlobalPlayerData.playerCountry);
                 form.AddField("uniqueid", GlobalPlayerData.uniqueID);
-                form.AddField("score", score.ToString());
+                form.AddField("score", score.ToString(CultureInfo.InvariantCulture));
                 form.AddField("raceid", raceId.ToString());
                 form.AddField("datafilename", dataFileName);
                 form.AddField("email", GlobalPlayerData.playerEMail);
