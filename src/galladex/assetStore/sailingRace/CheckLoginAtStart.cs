@@ -238,6 +238,7 @@ namespace galladex.assetStore.sailingRace
             if (loginAsPlayer)
             {
                 CanvasDevelop.SetActive(true);
+                canvasLoading.SetActive(false);
                 yield break;
             }
 
@@ -251,6 +252,7 @@ namespace galladex.assetStore.sailingRace
                     CanvasMainMenu.SetActive(true);
                 }
                 
+                canvasLoading.SetActive(false);
                 yield break;
             }
 

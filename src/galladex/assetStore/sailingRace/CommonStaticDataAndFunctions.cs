@@ -343,8 +343,8 @@ namespace galladex.assetStore.sailingRace
 
 			if(File.Exists(Application.persistentDataPath + "/"+ _fileName))
 			{
-				int day_file_creation = System.DateTime.Now.Day;					
-				int day_file_now = File.GetCreationTime(Application.persistentDataPath + "/"+ _fileName).Day;
+				System.DateTime day_file_creation = System.DateTime.Now.Date;					
+				System.DateTime day_file_now = File.GetCreationTime(Application.persistentDataPath + "/"+ _fileName).Date;
 				Debug.Log (_fileName + ") ------->>> getPlayerData file data : " + day_file_creation + " : " + day_file_now);
 				if(day_file_creation == day_file_now)
 				{

@@ -115,7 +115,7 @@ namespace galladex.assetStore.sailingRace {
                             Debug.Log("DownloadThenSaveImage Error : "+w.error);
                         } else {
                             if(w.texture != null) {
-                                Texture2D tmpTextureToSave = new Texture2D(1, 1);
+                                Texture2D tmpTextureToSave;
                                 tmpTextureToSave = w.texture;
                                 CommonStaticDataAndFunctions.saveTexture(tmpTextureToSave, Application.persistentDataPath+"/"+iconFileName);
                             
