@@ -15,7 +15,6 @@ namespace galladex.assetStore.sailingRace {
         #region SAVE ALL LEVEL TO FILE SYSTEM
         public static IEnumerator ie_saveAllLevelsToFiles() {
             loginAccessResult = LoginAccessResult.OnWorking;
-            bool _error = false;
                 string currentScriptURL = "getRaceToCreateData.php";
                 string completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
                 WWWForm form = new WWWForm ();
@@ -25,12 +24,10 @@ namespace galladex.assetStore.sailingRace {
                 string _return = www.text;
                 if(_return == string.Empty) {
                     Debug.Log("Server offline");
-                    _error = true;
                     loginAccessResult = LoginAccessResult.JobFail;
                 } else if(_return.Contains("false")) {
                     Debug.Log("ie_GetDinamicRaceData Fail : "+_return);
                     loginAccessResult = LoginAccessResult.JobFail;
-                    _error = true;
                 } else {
                     //we need to split them using the '%' char
             		string[] rowData = _return.Split('%');
@@ -115,8 +112,7 @@ namespace galladex.assetStore.sailingRace {
                             Debug.Log("DownloadThenSaveImage Error : "+w.error);
                         } else {
                             if(w.texture != null) {
-                                Texture2D tmpTextureToSave;
-                                tmpTextureToSave = w.texture;
+                                Texture2D tmpTextureToSave = w.texture;
                                 CommonStaticDataAndFunctions.saveTexture(tmpTextureToSave, Application.persistentDataPath+"/"+iconFileName);
                             
                                 GlobalPlayerData.DynamicLevelsUIData tmpDynamicLevelsUIData = new GlobalPlayerData.DynamicLevelsUIData();
@@ -140,7 +136,6 @@ namespace galladex.assetStore.sailingRace {
         #region DOWNLOAD RACE LEVEL FROM WEB SERVER
         public static IEnumerator ie_GetNumberOfLevels() {
             loginAccessResult = LoginAccessResult.OnWorking;
-            bool _error = false;
                 string currentScriptURL = "getRaceToCreateData.php";
                 string completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
                 WWWForm form = new WWWForm ();
@@ -150,12 +145,10 @@ namespace galladex.assetStore.sailingRace {
                 string _return = www.text;
                 if(_return == string.Empty) {
                     Debug.Log("Server offline");
-                    _error = true;
                     loginAccessResult = LoginAccessResult.JobFail;
                 } else if(_return.Contains("false")) {
                     Debug.Log("ie_GetDinamicRaceData Fail : "+_return);
                     loginAccessResult = LoginAccessResult.JobFail;
-                    _error = true;
                 } else {
                     callBackResult = _return;
                     loginAccessResult = LoginAccessResult.JobDone;
@@ -164,7 +157,6 @@ namespace galladex.assetStore.sailingRace {
 
         public static IEnumerator ie_GetAllLevelsToCreate() {
             loginAccessResult = LoginAccessResult.OnWorking;
-            bool _error = false;
                 string currentScriptURL = "getRaceToCreateData.php";
                 string completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
                 WWWForm form = new WWWForm ();
@@ -174,12 +166,10 @@ namespace galladex.assetStore.sailingRace {
                 string _return = www.text;
                 if(_return == string.Empty) {
                     Debug.Log("Server offline");
-                    _error = true;
                     loginAccessResult = LoginAccessResult.JobFail;
                 } else if(_return.Contains("false")) {
                     Debug.Log("ie_GetDinamicRaceData Fail : "+_return);
                     loginAccessResult = LoginAccessResult.JobFail;
-                    _error = true;
                 } else {
                     loginAccessResult = LoginAccessResult.JobDone;
                 }
@@ -403,7 +393,6 @@ namespace galladex.assetStore.sailingRace {
 
         public static IEnumerator ie_GetDinamicRaceData(string levelRaceName) {
             loginAccessResult = LoginAccessResult.OnWorking;
-            bool _error = false;
                 string currentScriptURL = "getRaceToCreateData.php";
                 string completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
                 WWWForm form = new WWWForm ();
@@ -415,12 +404,10 @@ namespace galladex.assetStore.sailingRace {
                 Debug.Log("ie_GetDinamicRaceData text : "+_return+" levelRaceName : "+levelRaceName);
                 if(_return == string.Empty) {
                     Debug.Log("Server offline");
-                    _error = true;
                     loginAccessResult = LoginAccessResult.JobFail;
                 } else if(_return.Contains("false")) {
                     Debug.Log("ie_GetDinamicRaceData Fail : "+_return);
                     loginAccessResult = LoginAccessResult.JobFail;
-                    _error = true;
                 } else {
                     string[] tmpRetArr = _return.Split('#');
 
@@ -501,7 +488,6 @@ namespace galladex.assetStore.sailingRace {
         #region UPDATE BOAT INFO
         public static IEnumerator ie_updateBoatInUse(int boatCode) {
             loginAccessResult = LoginAccessResult.OnWorking;
-            bool _error = false;
                 string currentScriptURL = "getPlayerData.php";
                 string completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
                 WWWForm form = new WWWForm ();
@@ -515,12 +501,10 @@ namespace galladex.assetStore.sailingRace {
                 Debug.Log("ie_updateBoatInUse text : "+_return+" boat : "+boatCode);
                 if(_return == string.Empty) {
                     Debug.Log("Server offline");
-                    _error = true;
                     loginAccessResult = LoginAccessResult.JobFail;
                 } else if(_return.Contains("false")) {
                     Debug.Log("ie_updateBoatInUse Fail : "+_return);
                     loginAccessResult = LoginAccessResult.JobFail;
-                    _error = true;
                 } else {
                     loginAccessResult = LoginAccessResult.JobDone;
                 }
@@ -529,7 +513,6 @@ namespace galladex.assetStore.sailingRace {
         public static IEnumerator ie_executePlayerBoughtBoat(int boatCode, float value) {
             string boatColumn = "boat_"+boatCode;
             loginAccessResult = LoginAccessResult.OnWorking;
-            bool _error = false;
                 string currentScriptURL = "getPlayerData.php";
                 string completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
                 WWWForm form = new WWWForm ();
@@ -544,12 +527,10 @@ namespace galladex.assetStore.sailingRace {
                 Debug.Log("ie_executePlayerBoughtBoat text : "+_return);
                 if(_return == string.Empty) {
                     Debug.Log("Server offline");
-                    _error = true;
                     loginAccessResult = LoginAccessResult.JobFail;
                 } else if(_return.Contains("false")) {
                     Debug.Log("ie_executePlayerBoughtBoat Fail : "+_return);
                     loginAccessResult = LoginAccessResult.JobFail;
-                    _error = true;
                 } else {
                     loginAccessResult = LoginAccessResult.JobDone;
                 }
@@ -557,7 +538,6 @@ namespace galladex.assetStore.sailingRace {
 
         public static IEnumerator ie_addCoins(float value) {
             loginAccessResult = LoginAccessResult.OnWorking;
-            bool _error = false;
                 string currentScriptURL = "getPlayerData.php";
                 string completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
                 WWWForm form = new WWWForm ();
@@ -571,12 +551,10 @@ namespace galladex.assetStore.sailingRace {
                 Debug.Log("ie_addCoins text : "+_return+" value To Add : "+value);
                 if(_return == string.Empty) {
                     Debug.Log("Server offline");
-                    _error = true;
                     loginAccessResult = LoginAccessResult.JobFail;
                 } else if(_return.Contains("false")) {
                     Debug.Log("ie_addCoins Fail : "+_return);
                     loginAccessResult = LoginAccessResult.JobFail;
-                    _error = true;
                 } else {
                     loginAccessResult = LoginAccessResult.JobDone;
                 }
@@ -589,7 +567,6 @@ namespace galladex.assetStore.sailingRace {
         public static IEnumerator ie_updateBoatCode(int boatId) {
             string boatColumn = "boat_"+boatId;
             loginAccessResult = LoginAccessResult.OnWorking;
-            bool _error = false;
                 string currentScriptURL = "getPlayerData.php";
                 string completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
                 WWWForm form = new WWWForm ();
@@ -603,12 +580,10 @@ namespace galladex.assetStore.sailingRace {
                 Debug.Log("ie_updateBoatCode text : "+_return+" boat : "+boatId);
                 if(_return == string.Empty) {
                     Debug.Log("Server offline");
-                    _error = true;
                     loginAccessResult = LoginAccessResult.JobFail;
                 } else if(_return.Contains("false")) {
                     Debug.Log("ie_GetGhostList Fail : "+_return);
                     loginAccessResult = LoginAccessResult.JobFail;
-                    _error = true;
                 } else {
                     loginAccessResult = LoginAccessResult.JobDone;
                 }
@@ -619,7 +594,6 @@ namespace galladex.assetStore.sailingRace {
         public static IEnumerator ie_GetLeaderboard(int raceId) {
         	CommonStaticDataAndFunctions.leaderboardData = new List<CommonStaticDataAndFunctions.LeaderboardData>();
             loginAccessResult = LoginAccessResult.OnWorking;
-            bool _error = false;
                 string currentScriptURL = "races.php";
                 string completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
                 WWWForm form = new WWWForm ();
@@ -631,12 +605,10 @@ namespace galladex.assetStore.sailingRace {
                 string _return = www.text;
                 if(_return == string.Empty) {
                     Debug.Log("Server offline");
-                    _error = true;
                     loginAccessResult = LoginAccessResult.JobFail;
                 } else if(_return.Contains("false")) {
                     Debug.Log("ie_GetLeaderboard Fail : "+_return);
                     loginAccessResult = LoginAccessResult.JobFail;
-                    _error = true;
                 } else {
                     string[] scoreGameList = _return.Split('\n');
                     for(int x=0; x< scoreGameList.Length; x++) {
@@ -659,7 +631,6 @@ namespace galladex.assetStore.sailingRace {
         public static IEnumerator ie_GetGhostList(int raceId) {
             GlobalPlayerData.ghostDataList = new List<GlobalPlayerData.GhostDataList>();
             loginAccessResult = LoginAccessResult.OnWorking;
-            bool _error = false;
                 string currentScriptURL = "races.php";
                 string completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
                 WWWForm form = new WWWForm ();
@@ -671,12 +642,10 @@ namespace galladex.assetStore.sailingRace {
                 string _return = www.text;
                 if(_return == string.Empty) {
                     Debug.Log("Server offline");
-                    _error = true;
                     loginAccessResult = LoginAccessResult.JobFail;
                 } else if(_return.Contains("false")) {
                     Debug.Log("ie_GetGhostList Fail : "+_return);
                     loginAccessResult = LoginAccessResult.JobFail;
-                    _error = true;
                 } else {
                     string[] scoreGameList = _return.Split('\n');
                     for(int x=0; x< scoreGameList.Length; x++) {
@@ -699,7 +668,6 @@ namespace galladex.assetStore.sailingRace {
 
         public static IEnumerator ie_GetWorldBestPlayerScore(int raceId) {
             loginAccessResult = LoginAccessResult.OnWorking;
-            bool _error = false;
                 string currentScriptURL = "races.php";
                 string completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
                 WWWForm form = new WWWForm ();
@@ -712,12 +680,10 @@ namespace galladex.assetStore.sailingRace {
                 Debug.Log("ie_GetWorldBestPlayerScore www.error : "+www.error);
                 if(_return == string.Empty) {
                     Debug.Log("Server offline");
-                    _error = true;
                     loginAccessResult = LoginAccessResult.JobFail;
                 } else if(_return.Contains("false")) {
                     Debug.Log("ie_GetWorldBestPlayerScore Fail");
                     loginAccessResult = LoginAccessResult.JobFail;
-                    _error = true;
                 } else {
                     if(_return.Contains("true")) {
                         GlobalPlayerData.worldBestPlayerData._score = -1;
@@ -735,7 +701,6 @@ namespace galladex.assetStore.sailingRace {
 
         public static IEnumerator ie_GetBestPlayerScore(int raceId) {
             loginAccessResult = LoginAccessResult.OnWorking;
-            bool _error = false;
                 string currentScriptURL = "races.php";
                 string completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
                 WWWForm form = new WWWForm ();
@@ -749,12 +714,10 @@ namespace galladex.assetStore.sailingRace {
                 Debug.Log("--------------*************************+------------------<>>>>>>> ie_GetBestPlayerScore www.text : "+_return);
                 if(_return == string.Empty) {
                     Debug.Log("Server offline");
-                    _error = true;
                     loginAccessResult = LoginAccessResult.JobFail;
                 } else if(_return.Contains("false")) {
                     Debug.Log("ie_GetBestPlayerScore Fail");
                     loginAccessResult = LoginAccessResult.JobFail;
-                    _error = true;
                 } else {
                     Debug.Log("Get Best Race Success : "+_return);
                     if(_return.Contains("true")) {
@@ -762,7 +725,7 @@ namespace galladex.assetStore.sailingRace {
                     } else {
                         loginAccessResult = LoginAccessResult.JobDone;
                         GlobalPlayerData.currentSceneBestScore = -1;
-                        bool success = float.TryParse(_return, NumberStyles.Float, CultureInfo.InvariantCulture, out GlobalPlayerData.currentSceneBestScore);
+                        float.TryParse(_return, NumberStyles.Float, CultureInfo.InvariantCulture, out GlobalPlayerData.currentSceneBestScore);
                     }
                     loginAccessResult = LoginAccessResult.JobDone;
                 }
@@ -770,7 +733,6 @@ namespace galladex.assetStore.sailingRace {
 
         public static IEnumerator ie_InsertRace(int raceId, float score, int arrivalOrder, string dataFileName, string sceneName, int boatCode) {
             loginAccessResult = LoginAccessResult.OnWorking;
-            bool _error = false;
                 string currentScriptURL = "races.php";
                 string completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
                 WWWForm form = new WWWForm ();
@@ -794,12 +756,10 @@ namespace galladex.assetStore.sailingRace {
                 Debug.Log("ie_InsertRace www.error : "+www.error);
                 if(_return == string.Empty) {
                     Debug.Log("Server offline");
-                    _error = true;
                     loginAccessResult = LoginAccessResult.JobFail;
                 } else if(_return.Contains("false")) {
                     Debug.Log("Insert race Fail");
                     loginAccessResult = LoginAccessResult.JobFail;
-                    _error = true;
                 } else {
                     Debug.Log("Inser Race Success");
                     loginAccessResult = LoginAccessResult.JobDone;
@@ -812,7 +772,6 @@ namespace galladex.assetStore.sailingRace {
         #region LOGIN / LOGOUT
         public static IEnumerator ie_updatePlayerData(string nick, string eMail) {
             loginAccessResult = LoginAccessResult.OnWorking;
-            bool _error = false;
                 string currentScriptURL = "getPlayerData.php";
                 string completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
                 WWWForm form = new WWWForm ();
@@ -825,12 +784,10 @@ namespace galladex.assetStore.sailingRace {
                 Debug.Log("ie_updatePlayerData nick : "+nick+" mail : "+eMail);
                 if(_return == string.Empty) {
                     Debug.Log("Server offline");
-                    _error = true;
                     loginAccessResult = LoginAccessResult.LoginFail;
                 } else if(_return.Contains("false")) {
                     Debug.Log("Login Fail");
                     loginAccessResult = LoginAccessResult.LoginFail;
-                    _error = true;
                 } else {
                     string[] tmpVar = _return.Split(' ');
                     GlobalPlayerData.playerNick = tmpVar[0];
@@ -881,7 +838,6 @@ namespace galladex.assetStore.sailingRace {
 
         public static IEnumerator ie_executeRegisterPlayer(string nick, string email, string uniqueId, string avatar, string password, float coins) {
             loginAccessResult = LoginAccessResult.OnWorking;
-            bool _error = false;
                 string currentScriptURL = "checkForUserName.php";
                 string completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
                 WWWForm form = new WWWForm ();
@@ -893,12 +849,10 @@ namespace galladex.assetStore.sailingRace {
                 Debug.Log("ie_executeRegisterPlayer www.error : "+www.error);
                 if(_return == string.Empty) {
                     Debug.Log("Server offline");
-                    _error = true;
                     loginAccessResult = LoginAccessResult.RegisterFail;
                 } else if(_return == "false") {
                     Debug.Log("Login Fail");
                     loginAccessResult = LoginAccessResult.FailAlreadyExists;
-                    _error = true;
                 } else {
                     currentScriptURL = "registerPlayer.php";
                     completeURL = ActionsPhpScriptsFolderPrefix + currentScriptURL;
@@ -918,12 +872,10 @@ namespace galladex.assetStore.sailingRace {
                     Debug.Log("ie_executeRegisterPlayer www.error : "+www.error);
                     if(_return == string.Empty) {
                         Debug.Log("Server offline");
-                        _error = true;
                         loginAccessResult = LoginAccessResult.RegisterFail;
                     } else if(_return == "false") {
                         Debug.Log("Login Fail");
                         loginAccessResult = LoginAccessResult.FailAlreadyExists;
-                        _error = true;
                     } else {
                         Debug.Log("Register Success");
                         loginAccessResult = LoginAccessResult.RegisterSuccess;
