@@ -28,7 +28,7 @@ namespace galladex.assetStore.sailingRace
         /// <summary>
         /// Holds one or two sail transforms. Element 0 drives the boom bucket.
         /// </summary>
-        public Transform[] MainSailTransform; // the level fotr sqaqre backworx 1 or 2 lv
+        public Transform[] MainSailTransform;
         public WindZone wind;
         [HideInInspector]
         public float heading;     // rotation y angle of the ship
@@ -289,7 +289,7 @@ namespace galladex.assetStore.sailingRace
         private float maxRudder = 180; // maximum rudder angle
         public float speed = 1;       // speed of the ship
         [HideInInspector]
-        public bool canStarmbate = true;  // if the chip can bliysse
+        public bool canStarmbate = true;  // if the ship can jibe
 
 
         private Vector3 correctPlayerPos = Vector3.zero; // We lerp towards this
@@ -506,19 +506,19 @@ namespace galladex.assetStore.sailingRace
             switch (playerBoatType)
             {
                 case CommonStaticDataAndFunctions.BoatListType.Eliot6M:
-                    powerFactorBasedOnBoatType = 1.2f;
+                    powerFactorBasedOnBoatType = CommonStaticDataAndFunctions.PowerFactorBasedOnBoat_Eliot6M;
                     break;
                 case CommonStaticDataAndFunctions.BoatListType.InternationalOneDesignWood:
-                    powerFactorBasedOnBoatType = 2.2f;
+                    powerFactorBasedOnBoatType = CommonStaticDataAndFunctions.PowerFactorBasedOnBoat_InternationalOneDesignWood;
                     break;
                 case CommonStaticDataAndFunctions.BoatListType.SailingDinghy:
-                    powerFactorBasedOnBoatType = 1.0f;
+                    powerFactorBasedOnBoatType = CommonStaticDataAndFunctions.PowerFactorBasedOnBoat_SailingDinghy;
                     break;
                 case CommonStaticDataAndFunctions.BoatListType.SailYacthF14Steel:
-                    powerFactorBasedOnBoatType = 3f;
+                    powerFactorBasedOnBoatType = CommonStaticDataAndFunctions.PowerFactorBasedOnBoat_SailYacthF14Steel;
                     break;
                 case CommonStaticDataAndFunctions.BoatListType.TP52Yacth:
-                    powerFactorBasedOnBoatType = 3.2f;
+                    powerFactorBasedOnBoatType = CommonStaticDataAndFunctions.PowerFactorBasedOnBoat_TP52Yacth;
                     break;
 
             }
@@ -651,7 +651,7 @@ namespace galladex.assetStore.sailingRace
                 // The cast to int drops the fraction, so windMain 19.9 counts the same as 10.
                 speed = speed * (int)(wind.windMain / 10);
                 // add boat power factor
-                speed += (float)powerFactorBasedOnBoatType;
+                speed += powerFactorBasedOnBoatType;
             }
 
             // A luffing table can make moveForce negative. Then speed drops to 1 or below, and the
@@ -1336,7 +1336,7 @@ namespace galladex.assetStore.sailingRace
                 setAngle = SpinnekerPositionAngle._215;
             }
 
-            spinnekerData.    spinnekerPositionAngle = setAngle;
+            spinnekerData.spinnekerPositionAngle = setAngle;
         }
 
         /// <summary>
@@ -1574,11 +1574,11 @@ namespace galladex.assetStore.sailingRace
                                 returnVal += spinnekerData.powerFactorBasedOnSpiAngle.basePowerOnBroadreachFromSX.ANGLE_NOTGOOD;
                                 break;
                             case SpinnekerPositionAngle._180:
-                                returnVal += spinnekerData.powerFactorBasedOnSpiAngle.basePowerOnBroadreachFromSX.ANGLE_180; ;
+                                returnVal += spinnekerData.powerFactorBasedOnSpiAngle.basePowerOnBroadreachFromSX.ANGLE_180;
 
                                 break;
                             case SpinnekerPositionAngle._215:
-                                returnVal += spinnekerData.powerFactorBasedOnSpiAngle.basePowerOnBroadreachFromSX.ANGLE_215; ;
+                                returnVal += spinnekerData.powerFactorBasedOnSpiAngle.basePowerOnBroadreachFromSX.ANGLE_215;
 
                                 break;
 
