@@ -112,7 +112,7 @@ namespace galladex.assetStore.sailingRace
 				break;
 			case CommonStaticDataAndFunctions.BoatListType.SailYacthF14Steel:
 				{
-					newPlayerBoat = Instantiate((GameObject)Resources.Load(SailingSailYacthF14SteelName), new Vector3(pos.x, 1f, pos.z), rot);
+					newPlayerBoat = Instantiate((GameObject)Resources.Load(SailingSailYacthF14SteelName), new Vector3(pos.x, playerBoatYPosValue_SailYacthF14Steel, pos.z), rot);
 				}
 				break;
 			}
@@ -199,9 +199,8 @@ namespace galladex.assetStore.sailingRace
 	
 		public static string formatTimeRaceType(float _time)
 		{
-			float min = _time;
-			int curmins = (int) min / 60;
-			float cursecs = min % 60;
+			int curmins = (int) _time / 60;
+			float cursecs = _time % 60;
 			float milliSecsAux = _time * 1000;
 			milliSecsAux = milliSecsAux % 1000 ;
 			
@@ -329,9 +328,8 @@ namespace galladex.assetStore.sailingRace
 
 		public static string getRandomNickName()
 		{
-			string nick = string.Empty;		
 			int number = UnityEngine.Random.Range (99999, 999999);
-			nick = "Guest_" + number.ToString();
+			string nick = "Guest_" + number.ToString();
 			return nick;
 		}
 
@@ -461,7 +459,7 @@ namespace galladex.assetStore.sailingRace
 
 		#endregion
 
-		#region vector3delregion
+		#region vector3 and quaternion from string
 
 		public static Vector3 StringToVector3(string sVector)
 		{
@@ -515,7 +513,7 @@ namespace galladex.assetStore.sailingRace
 			{
 				for(int j = 0; j < result.width; ++j)
 				{
-					Color newColor = (source.GetPixelBilinear((float)j/(float)result.width,(float)i/(float)result.height));
+					Color newColor = (source.GetPixelBilinear((float)j/result.width,(float)i/result.height));
 					result.SetPixel(j,i,newColor);
 				}
 			}
@@ -531,11 +529,11 @@ namespace galladex.assetStore.sailingRace
 			{
 				for (int x = (int)(cy - r); x < cy + r; x++)
 				{
-					float num1 = (y - cx);
-					float num2 = (x - cy);
-					float val = Mathf.Sqrt(num1 * num1 + num2 * num2);
+					float dx = (y - cx);
+					float dy = (x - cy);
+					float distance = Mathf.Sqrt(dx * dx + dy * dy);
 					
-					if (val <= r)
+					if (distance <= r)
 					{
 						NTexture.SetPixel(y - (int)(cx - r), x - (int)(cy - r), sourceTex.GetPixel(y, x));
 					}
@@ -553,8 +551,7 @@ namespace galladex.assetStore.sailingRace
 
 		public static string getStringByteFromTexture(Texture2D tex)
 		{
-			Texture2D texture = tex;
-			byte[] bytes = texture.EncodeToPNG();
+			byte[] bytes = tex.EncodeToPNG();
 			string base64String = System.Convert.ToBase64String(bytes);
 			return base64String;
 		}
@@ -573,15 +570,14 @@ namespace galladex.assetStore.sailingRace
 		public static Texture2D getImageFromCountryCode(string code)
 		{
 			Texture2D tex;
-			string newCode = code;
-			if(newCode.Length == 0 || newCode == "XX" )
+			if(code.Length == 0 || code == "XX" )
 			{
 				tex = Resources.Load("NULL") as Texture2D;
 				return tex;
 			}
 			else
 			{
-				tex = Resources.Load(newCode) as Texture2D;
+				tex = Resources.Load(code) as Texture2D;
 				return tex;
 			}
 		}
@@ -653,14 +649,14 @@ namespace galladex.assetStore.sailingRace
 			string _cash = string.Empty;
 			if(value < 10)
 			{
-				_cash = string.Format("{0:0}", value) + string.Empty;
+				_cash = string.Format("{0:0}", value);
 			}
 			else
 			{
-				_cash = string.Format("{0:0,0}", value) + string.Empty;
+				_cash = string.Format("{0:0,0}", value);
 			}	
 			
-			return _cash + string.Empty; 
+			return _cash;
 		}
 
 
