@@ -3,14 +3,6 @@ using galladex.assetStore.sailingRace;
 using UnityEngine;
 
 using System.Collections;
- 
-
-using CommonStaticDataAndFunctions = galladex.assetStore.sailingRace.CommonStaticDataAndFunctions;
-using GlobalPlayerData = galladex.assetStore.sailingRace.GlobalPlayerData;
-using PhotonCustomProperties = galladex.assetStore.sailingRace.PhotonCustomProperties;
-using WebManagement = galladex.assetStore.sailingRace.WebManagement;
-
- 
 
 using UnityEngine.UI;
 
@@ -44,15 +36,14 @@ namespace galladex.assetStore.sailingRace
         //클라이언트가 room접속을 완료했을 때 불리는 콜백
         void OnJoinedRoom()
         {
-            print(string.Concat(new object[] {"***** Joined room *** CreateRaceDinamically ****"
-                                                , "room [MPInSceneController] : ", PhotonNetwork.room ,
-                                                " masterClient.NickName : ", PhotonNetwork.masterClient.NickName,
-                                                " isMasterClient : ", PhotonNetwork.isMasterClient,
-                                                " name : ", PhotonNetwork.player.NickName,
-                                                "\n coutry : ", GlobalPlayerData.playerCountry,
-                                                "\n platformCode : ", GlobalPlayerData.platformCode,
-                                                "\n avatar : ", GlobalPlayerData.playerAvatar            
-            }));
+            print("***** Joined room *** CreateRaceDinamically ****"
+                                                + "room [MPInSceneController] : " + PhotonNetwork.room +
+                                                " masterClient.NickName : " + PhotonNetwork.masterClient.NickName +
+                                                " isMasterClient : " + PhotonNetwork.isMasterClient +
+                                                " name : " + PhotonNetwork.player.NickName +
+                                                "\n coutry : " + GlobalPlayerData.playerCountry +
+                                                "\n platformCode : " + GlobalPlayerData.platformCode +
+                                                "\n avatar : " + GlobalPlayerData.playerAvatar);
 
     
         }
@@ -136,10 +127,10 @@ namespace galladex.assetStore.sailingRace
                 {
                     // The multiplayer branch keeps the instances so it can flag their triggers as
                     // multiplayer; the single player instances keep the prefab's own flag.
-                    GameObject startingBuoy = (GameObject)Instantiate(startingLinePrefab, GlobalPlayerData.toCreateDinamicallyRaceLevelData.starting_buoy_pos, GlobalPlayerData.toCreateDinamicallyRaceLevelData.starting_buoy_rot);
+                    GameObject startingBuoy = Instantiate(startingLinePrefab, GlobalPlayerData.toCreateDinamicallyRaceLevelData.starting_buoy_pos, GlobalPlayerData.toCreateDinamicallyRaceLevelData.starting_buoy_rot);
                     startingBuoy.GetComponentInChildren<RaceControlTrigger>().isMultiplayer = true;
 
-                    GameObject endBuoy = (GameObject)Instantiate(endLinePrefab, GlobalPlayerData.toCreateDinamicallyRaceLevelData.end_buoy_pos, GlobalPlayerData.toCreateDinamicallyRaceLevelData.end_buoy_rot);
+                    GameObject endBuoy = Instantiate(endLinePrefab, GlobalPlayerData.toCreateDinamicallyRaceLevelData.end_buoy_pos, GlobalPlayerData.toCreateDinamicallyRaceLevelData.end_buoy_rot);
                     endBuoy.GetComponentInChildren<RaceControlTrigger>().isMultiplayer = true;
                 }
                 else
@@ -159,7 +150,7 @@ namespace galladex.assetStore.sailingRace
                     // placed exactly at the world origin.
                     if(GlobalPlayerData.toCreateDinamicallyRaceLevelData.buoyListV3[i] != Vector3.zero)
                     {
-                        GameObject buoyInstantiateTemp = (GameObject)Instantiate(buoyPrefab, GlobalPlayerData.toCreateDinamicallyRaceLevelData.buoyListV3[i], GlobalPlayerData.toCreateDinamicallyRaceLevelData.buoyListQ[i]);
+                        GameObject buoyInstantiateTemp = Instantiate(buoyPrefab, GlobalPlayerData.toCreateDinamicallyRaceLevelData.buoyListV3[i], GlobalPlayerData.toCreateDinamicallyRaceLevelData.buoyListQ[i]);
                         buoyInstantiateTemp.name = buoyPrefab.name + i;
                         // The trigger number stays the slot index, not the position in the
                         // compacted list. With slots 0, 2 and 5 filled, raceBuoyList has three

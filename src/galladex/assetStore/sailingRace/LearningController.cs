@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 using UnityEngine.UI;
-using CommonStaticDataAndFunctions = galladex.assetStore.sailingRace.CommonStaticDataAndFunctions;
-using GlobalPlayerData = galladex.assetStore.sailingRace.GlobalPlayerData;
 
 namespace galladex.assetStore.sailingRace
 {
@@ -154,7 +152,7 @@ namespace galladex.assetStore.sailingRace
                     Camera cameraMain = Camera.main;
                     Camera[] tempCameraList = PlayerBoat.GetComponentsInChildren<Camera>();
 
-                    int xx = 0;
+                    int boatCameraIndex = 0;
 
                     cameraList = new Camera[tempCameraList.Length + 1];
 
@@ -167,8 +165,8 @@ namespace galladex.assetStore.sailingRace
                         }
                         else
                         {
-                            cameraList[i] = tempCameraList[xx];
-                            xx++;
+                            cameraList[i] = tempCameraList[boatCameraIndex];
+                            boatCameraIndex++;
                         }
 
 
