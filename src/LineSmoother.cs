@@ -46,7 +46,7 @@ public class LineSmoother : MonoBehaviour
 				int segmentsToMake = (int)(distance / segmentSize);
 				for (int j = 1; j < segmentsToMake; j++)
 				{
-					float curveIndex = (float)j / (float)segmentsToMake + i;
+					float curveIndex = (float)j / segmentsToMake + i;
 					Vector3 v3 = new Vector3(xCurve.Evaluate(curveIndex),
 					                         yCurve.Evaluate(curveIndex),
 					                         zCurve.Evaluate(curveIndex));

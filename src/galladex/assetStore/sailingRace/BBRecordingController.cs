@@ -215,7 +215,7 @@ namespace galladex.assetStore.sailingRace
                 ghostsDataOnScreenCanvas[x].gameObject.SetActive(true);
                 ghostsDataOnScreenCanvas[x].Find("PlayerImage").GetComponent<Image>().sprite = GlobalPlayerData.ghostDataList[x]._avatar;
                 ghostsDataOnScreenCanvas[x].Find("RawImageCountry").GetComponent<RawImage>().texture = GlobalPlayerData.ghostDataList[x]._country;
-                ghostsDataOnScreenCanvas[x].Find("RawImagePlatform").GetComponent<RawImage>().texture = CommonStaticDataAndFunctions.getPlatfomImage(GlobalPlayerData.ghostDataList[x]._platformCode); ;
+                ghostsDataOnScreenCanvas[x].Find("RawImagePlatform").GetComponent<RawImage>().texture = CommonStaticDataAndFunctions.getPlatfomImage(GlobalPlayerData.ghostDataList[x]._platformCode);
                 ghostsDataOnScreenCanvas[x].Find("TextPlayerName").GetComponent<Text>().text = GlobalPlayerData.ghostDataList[x]._name;
                 // Shows the ghost's 1-based place in the list, e.g. "1)".
                 ghostsDataOnScreenCanvas[x].Find("TextPlayerName (1)").GetComponent<Text>().text = (x+1).ToString() + ")";

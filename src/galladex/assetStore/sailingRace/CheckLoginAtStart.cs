@@ -374,8 +374,7 @@ namespace galladex.assetStore.sailingRace
         IEnumerator executeSaveRegisterDataForGuest(GameObject _go)
         {
             string _name			= CommonStaticDataAndFunctions.getRandomNickName();
-			float toGiveAtStart = 0f;
-            toGiveAtStart = gameDataScriptable.CoinsToGiveAtGameInstall;
+			float toGiveAtStart = gameDataScriptable.CoinsToGiveAtGameInstall;
 			string avatarCode		= CommonStaticDataAndFunctions.getStringByteFromTexture(guestAvatar);
 
 			yield return StartCoroutine(
@@ -433,9 +432,7 @@ namespace galladex.assetStore.sailingRace
 
         IEnumerator executeSaveRegisterData()
         {
-			float toGiveAtStart		= 0f;
-
-            toGiveAtStart = gameDataScriptable.CoinsToGiveAtGameInstall;
+			float toGiveAtStart		= gameDataScriptable.CoinsToGiveAtGameInstall;
 
             string avatarCode		= CommonStaticDataAndFunctions.getStringByteFromTexture(facebookController.playerAvatar.texture);
             

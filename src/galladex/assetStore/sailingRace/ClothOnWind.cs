@@ -61,9 +61,7 @@ namespace galladex.assetStore.sailingRace
 				// y is zeroed after normalizing, so a tilted direction gives a weaker push. For
 				// example, windMain 1 with multiplier 200 and a flat direction gives 200. Equal
 				// positions give zero.
-				Vector3 temp=new Vector3(go_windDir.x,0,go_windDir.z)*wind.windMain*windPowerMultiplier;
-				
-				clothMod.externalAcceleration = temp;
+				clothMod.externalAcceleration = new Vector3(go_windDir.x,0,go_windDir.z)*wind.windMain*windPowerMultiplier;
 				
 		}
 	}

@@ -273,9 +273,9 @@ public class HangarGetBoatController : MonoBehaviour {
 	
 
 	IEnumerator _addCoins(GameObject _go){
-		float tmpval  = GlobalPlayerData.playerCoins;
+		float coinsBeforeVideo = GlobalPlayerData.playerCoins;
 		yield return StartCoroutine(FindObjectOfType<BBAdMobController>().showRewardesVideoNotStatic(_go.GetComponent<Button>()));
-		if(tmpval == GlobalPlayerData.playerCoins){
+		if(coinsBeforeVideo == GlobalPlayerData.playerCoins){
 			GameObject.Find("TextMessageOnGetCoinsPanel").GetComponent<Text>().text = "Hops! Some Problem Adding Coins...";
 		}
 		else{

@@ -17,7 +17,7 @@ namespace galladex.assetStore.sailingRace
 	/// </summary>
 	public class MainMenuController : MonoBehaviour
 	{
-		public GallaDex.LoginController. GameDataScriptable gameDataScriptable;
+		public GallaDex.LoginController.GameDataScriptable gameDataScriptable;
 		
 		public GameObject[] disableOnPaidVersion;
 		
@@ -106,7 +106,7 @@ namespace galladex.assetStore.sailingRace
 					popolateLocalMapsButtons();
 				break;
 				case "ButtonTest":
-					StartCoroutine(WebManagement.ie_updateBoatCode((int)3));
+					StartCoroutine(WebManagement.ie_updateBoatCode(3));
 				break;
 				case "ButtonSelectBoat":
 					CommonStaticDataAndFunctions.sceneToLoad = "HarbourGetBoatScene";
@@ -165,7 +165,7 @@ namespace galladex.assetStore.sailingRace
 					
 					// GetInt returns 0 for a missing key, so keyboard control starts off until it
 					// is saved as 1.
-					setUseKeyboard( (PlayerPrefs.GetInt("USE_KEYBOARD") == 1) ? true : false);
+					setUseKeyboard(PlayerPrefs.GetInt("USE_KEYBOARD") == 1);
 
 					PanelSettings.transform.Find("ButtonLogoutFromSettings").transform.Find("TextLoginEMail").GetComponent<Text>().text="Login E-Mail : "+GlobalPlayerData.playerEMail;
 					PanelSettings.transform.Find("ButtonLogoutFromSettings").transform.Find("TextLoginName").GetComponent<Text>().text="Login Name : "+GlobalPlayerData.playerNick;
