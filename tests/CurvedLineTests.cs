@@ -4,7 +4,7 @@ using Xunit;
 
 namespace SailingRaceTests
 {
-    /// <summary>Job 19: the curved line and the Bezier rope.</summary>
+    /// <summary>The curved line and the Bezier rope.</summary>
     public class CurvedLineTests : GameTest
     {
         [Fact]

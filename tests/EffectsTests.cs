@@ -4,7 +4,7 @@ using Xunit;
 
 namespace SailingRaceTests
 {
-    /// <summary>Job 16: trail, cloth and particle wind effects in a sailing scene.</summary>
+    /// <summary>Trail, cloth and particle wind effects in a sailing scene.</summary>
     public class EffectsTests : GameTest
     {
         [Fact]

@@ -11,7 +11,7 @@ using Result = galladex.assetStore.sailingRace.WebManagement.LoginAccessResult;
 
 namespace SailingRaceTests
 {
-    /// <summary>Jobs 1-5: start-up sync, logins and registrations, developer logins.</summary>
+    /// <summary>Start-up sync, logins and registrations, developer logins.</summary>
     public class LoginTests : GameTest
     {
         static bool MainMenuShows(string name)

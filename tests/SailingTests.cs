@@ -6,7 +6,7 @@ using static galladex.assetStore.sailingRace.SailingControlFinal;
 
 namespace SailingRaceTests
 {
-    /// <summary>Job 15: sailing the boat, and the rules SailingControlFinal rests on.</summary>
+    /// <summary>Sailing the boat, and the rules SailingControlFinal rests on.</summary>
     public class SailingTests : GameTest
     {
         SailingControlFinal boat;

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace SailingRaceTests
 {
-    /// <summary>Jobs 17 and 18: the learning scene and the fake game scene.</summary>
+    /// <summary>The learning scene and the fake game scene.</summary>
     public class ScenesTests : GameTest
     {
         static Camera[] Cameras(MonoBehaviour controller)

@@ -6,7 +6,7 @@ using Result = galladex.assetStore.sailingRace.WebManagement.LoginAccessResult;
 
 namespace SailingRaceTests
 {
-    /// <summary>Job 21: the server calls no screen uses yet, through the game's own calls.</summary>
+    /// <summary>The server calls no screen uses yet, through the game's own calls.</summary>
     public class ServerCallTests : GameTest
     {
         static void LogIn(string name, string email)

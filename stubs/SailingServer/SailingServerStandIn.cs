@@ -1,5 +1,5 @@
 // Stand-in for the game's PHP web server (the scripts under
-// http://www.sailing-server.example/_newapps/sailingRace/assetStoreVersion/, see SERVER.md).
+// http://www.sailing-server.example/_newapps/sailingRace/assetStoreVersion/).
 // Kestrel on 127.0.0.1 only; the game reaches it through http_proxy, so requests arrive in
 // proxy form and are routed on their path. Players and runs are kept as JSON in the data
 // folder, ghost files in shipData/, uploaded images in images/. The race levels and their
